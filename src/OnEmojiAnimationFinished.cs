@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class OnEmojiAnimationFinished : MonoBehaviour
+{   
+    public void OnEmojiAnimationFinishedCallback()
+    {
+        this.gameObject.SetActive(false);
+    }
+}
