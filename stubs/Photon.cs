@@ -32,12 +32,12 @@ namespace ExitGames.Client.Photon
 {
     public class Hashtable : Dictionary<object, object> { }
 
-    public enum DebugLevel { OFF, ERROR, WARNING, INFO, ALL }
+    public enum DebugLevel { ERROR, INFO }
 }
 
 namespace ExitGames.Client.Photon.Chat
 {
-    public enum ChatState { Uninitialized, ConnectedToFrontEnd, Disconnected }
+    public enum ChatState { ConnectedToFrontEnd }
 
     public class AuthenticationValues
     {
