@@ -322,7 +322,7 @@ public class MatchMakingManager : MonoBehaviour
 
             startTime = Time.time;
             // The distance is taken once here and divides elapsed travel in Update; if the camera
-            // already sits at the target it is zero and the fraction becomes infinite or NaN.
+            // already sits at the target it is zero and Update takes the whole fraction at once.
             journeyLength = Vector3.Distance(Camera.main.transform.position, MatchMakingCameraPos.transform.position);
             // Clearing the return flag keeps Update from lerping toward both targets in the same
             // frame.
@@ -404,7 +404,7 @@ public class MatchMakingManager : MonoBehaviour
             // Example: LerpingSpeed 1, journeyLength 10, 7 seconds elapsed gives a fraction of
             // 0.7, the last frame of the move.
             float distCovered = (Time.time - startTime) * LerpingSpeed; // the speed multiplied by the time the movement started
-            float fracJourney = distCovered / journeyLength; // current distance relative to the remaining distance
+            float fracJourney = journeyLength > 0 ? distCovered / journeyLength : 1; // current distance relative to the remaining distance
 
             Debug.Log(fracJourney);
 
@@ -422,7 +422,7 @@ public class MatchMakingManager : MonoBehaviour
         if (isTranslateToMainCharacterPos)
         {
             float distCovered = (Time.time - startTime) * LerpingSpeed; // the speed multiplied by the time the movement started
-            float fracJourney = distCovered / journeyLength; // current distance relative to the remaining distance
+            float fracJourney = journeyLength > 0 ? distCovered / journeyLength : 1; // current distance relative to the remaining distance
             if (fracJourney >= 0.7f)
             {
                 isTranslateToMainCharacterPos = false; // set to false to stop executing
@@ -445,9 +445,9 @@ public class MatchMakingManager : MonoBehaviour
                 FriendlyMatchTimedout();
             }
 
-            // Example: 75.4 seconds left shows "01:15"; the seconds part is rounded by the format,
-            // so 59.6 seconds shows "00:60".
-            UIManager.instance.MatchSpecsText.text = Mathf.Floor(FriendlyMatchTimer / 60).ToString("00") + ":" + (FriendlyMatchTimer % 60).ToString("00");
+            // Example: 75.4 seconds left shows "01:15"; the time is rounded to whole seconds first,
+            // so 59.6 seconds shows "01:00".
+            UIManager.instance.MatchSpecsText.text = Mathf.Floor(Mathf.Round(FriendlyMatchTimer) / 60).ToString("00") + ":" + (Mathf.Round(FriendlyMatchTimer) % 60).ToString("00");
         }
     }
 

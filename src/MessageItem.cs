@@ -13,7 +13,7 @@ public class MessageItem : MonoBehaviour
 
     /// <summary>
     /// Your own messages get the highlighted background and the localized label in place of your
-    /// name. The real name is not kept, so later lookups use the label.
+    /// name. The real name is kept for later lookups.
     /// </summary>
     public void FillData(string _playerName, string _messageBody, bool _isMe)
     {
@@ -21,11 +21,10 @@ public class MessageItem : MonoBehaviour
         if(IsMe == true)
         {
             IsMeBackground.SetActive(true);
+            PlayerDisplayName = _playerName;
             if (Application.systemLanguage == SystemLanguage.Arabic)
                 _playerName = "انا";
             else _playerName = "Me";
-
-            PlayerDisplayName = _playerName;
         }
         else
         {
@@ -37,15 +36,15 @@ public class MessageItem : MonoBehaviour
         // Both strings go through ArabicFixer because Unity UI Text does not join or reorder
         // Arabic letters by itself.
         string messageBody = ArabicSupport.ArabicFixer.Fix(MessageBody, false, false);
-        string _playerDisplayName = ArabicSupport.ArabicFixer.Fix(PlayerDisplayName, false, false);
+        string _playerDisplayName = ArabicSupport.ArabicFixer.Fix(_playerName, false, false);
 
         PlayerDisplayNameText.text = _playerDisplayName;
         MessageBodyText.text = messageBody;
     }
 
     /// <summary>
-    /// Uses the stored display name, which for your own messages is the localized label, not your
-    /// account name.
+    /// Uses the stored display name, which for your own messages is your account name, not the
+    /// localized label.
     /// </summary>
     public void MoreInfoAboutThePlayerButtonPressed()
     {

@@ -153,8 +153,7 @@ public class PlayFabManager : MonoBehaviour
     }
 
     /// <summary>
-    /// An unknown name, such as the "Me" label of one's own chat messages, gets the backend's
-    /// error and opens no popup.
+    /// An unknown name gets the backend's error and opens no popup.
     /// </summary>
     public void GetPlayerInfoByDisplayName(string _displayName)
     {

@@ -285,6 +285,9 @@ public class JobTests : SceneTest
         ChatClient other = new ChatClient(null);
         other.Connect("", "v1.0", new AuthenticationValues("Sami"));
         other.PublishMessage("PublicLobby", "Hi", false);
+        ChatClient unknown = new ChatClient(null);
+        unknown.Connect("", "v1.0", new AuthenticationValues("Ghost"));
+        unknown.PublishMessage("PublicLobby", "Hey", false);
         Send(PhotonChatManager.instance, "Hello");
         Wait(0.1f);
         UIManager ui = UIManager.instance;
@@ -294,8 +297,12 @@ public class JobTests : SceneTest
         Assert.True(ui.PlayerInfoPopup.activeSelf);
         Assert.Equal(new[] { "Sami", "120", "44" }, new[] { ui.PlayerInfoNameText.text, ui.PlayerInfoKillsText.text, ui.PlayerInfoDeathsText.text });
 
-        ui.PlayerInfoPopup.SetActive(false);
         Messages().Single(m => m.IsMe).MoreInfoAboutThePlayerButtonPressed();
+        Wait(0.1f);
+        Assert.Equal(new[] { "Rami", "57", "31" }, new[] { ui.PlayerInfoNameText.text, ui.PlayerInfoKillsText.text, ui.PlayerInfoDeathsText.text });
+
+        ui.PlayerInfoPopup.SetActive(false);
+        Messages().Single(m => m.PlayerDisplayName == "Ghost").MoreInfoAboutThePlayerButtonPressed();
         Wait(0.1f);
         Assert.False(ui.PlayerInfoPopup.activeSelf);
         Assert.Contains("User not found", log.ToString());
