@@ -90,7 +90,7 @@ public class ParticipantsData : MonoBehaviour
 
         Debug.Log("FillOtherPlayerData()");
 
-        OpponentCharacterPrefab = Instantiate(OpponentPlayer.selectedCharacter.CharacterPrefab, OpponentCharacterPos.transform.position, OpponentCharacterPos.transform.rotation) as GameObject;
+        OpponentCharacterPrefab = Instantiate(OpponentPlayer.selectedCharacter.CharacterPrefab, OpponentCharacterPos.transform.position, OpponentCharacterPos.transform.rotation);
 
         AttachGunToOpponentCharacter();
 
@@ -290,8 +290,8 @@ public class ParticipantsData : MonoBehaviour
         if (tempHand != null)
             Destroy(tempHand);
 
-        tempHolster = Instantiate(OpponentPlayer.selectedGun.GunPrefab, holsterRef.transform.position, holsterRef.transform.rotation, holsterRef.transform.parent) as GameObject;
-        tempHand = Instantiate(OpponentPlayer.selectedGun.GunPrefab, handRef.transform.position, handRef.transform.rotation, handRef.transform.parent) as GameObject;
+        tempHolster = Instantiate(OpponentPlayer.selectedGun.GunPrefab, holsterRef.transform.position, holsterRef.transform.rotation, holsterRef.transform.parent);
+        tempHand = Instantiate(OpponentPlayer.selectedGun.GunPrefab, handRef.transform.position, handRef.transform.rotation, handRef.transform.parent);
         tempHolster.SetActive(false);
         tempHand.SetActive(true);
     }

@@ -110,7 +110,7 @@ public class PhotonChatManager : MonoBehaviour, IChatClientListener
         for (int i = 0; i < _senders.Length; i++)
         {
             //Spawn in the Message Item
-            GameObject newitem = Instantiate(MessageItemTemplate, MessageItemTemplate.transform.parent) as GameObject;
+            GameObject newitem = Instantiate(MessageItemTemplate, MessageItemTemplate.transform.parent);
 
             //Fill the data
             MessageItem messageitem = newitem.GetComponent<MessageItem>();
