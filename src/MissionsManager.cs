@@ -61,8 +61,7 @@ public class MissionsManager : MonoBehaviour
         // 1. Ranks above 100 trigger nothing.
         foreach (GameObject entry in LeaderboardManager.instance.LeaderboardRecordsKills)
         {
-            LeaderboardEntry record = new LeaderboardEntry();
-            record = entry.GetComponent<LeaderboardEntry>();
+            LeaderboardEntry record = entry.GetComponent<LeaderboardEntry>();
             if (record.IsLocalPlayer)
             {
                 if (record.RankNumber <= 1)
@@ -108,8 +107,7 @@ public class MissionsManager : MonoBehaviour
         // same missions; a card already completed or collected is skipped by MissionTrigger.
         foreach (GameObject entry in LeaderboardManager.instance.LeaderboardRecordSilver)
         {
-            LeaderboardEntry record = new LeaderboardEntry();
-            record = entry.GetComponent<LeaderboardEntry>();
+            LeaderboardEntry record = entry.GetComponent<LeaderboardEntry>();
             if (record.IsLocalPlayer)
             {
                 if (record.RankNumber <= 1)

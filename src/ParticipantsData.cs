@@ -168,16 +168,15 @@ public class ParticipantsData : MonoBehaviour
                 {
                     case CustomRoomsManager.CustomRoomPhase.Creating:
                         MissionsManager.instance.MissionTrigger(MissionsManager.MissionCatType.CreateRoom, -1);
-                        CustomRoomCreation thecustomroomtemp = new CustomRoomCreation();
-                        thecustomroomtemp = UIManager.instance.CustomRoomCreateionPopup.GetComponent<CustomRoomCreation>();
+                        CustomRoomCreation customRoomCreation = UIManager.instance.CustomRoomCreateionPopup.GetComponent<CustomRoomCreation>();
 
-                        if(thecustomroomtemp.SelectedCurrencyIsSilver)
+                        if(customRoomCreation.SelectedCurrencyIsSilver)
                         {
-                            DeductFees(thecustomroomtemp.SelectedFees, ShopData.CurrencyType.Cash);
+                            DeductFees(customRoomCreation.SelectedFees, ShopData.CurrencyType.Cash);
                         }
                         else
                         {
-                            DeductFees(thecustomroomtemp.SelectedFees, ShopData.CurrencyType.Gold);
+                            DeductFees(customRoomCreation.SelectedFees, ShopData.CurrencyType.Gold);
                         }
                         break;
 
