@@ -101,7 +101,7 @@ public class MatchMakingManager : MonoBehaviour
     /// currency icons. Must run after UIManager.instance exists, since every icon switch
     /// dereferences it.
     /// </summary>
-    public void FillMatchAttributes(int _proFees, int _proRewared,int _rockeyFees, int _rockeyRewared, string _proFeesCurrency, string _proRewardCurrency,  string _rockeyFeesCurrency, string _rockeyRewardCurrency, int _newbiwFees, int _newbieReward, string _newbieFeesCurrency, string _newbieRewardCurrency, int _friendlyReward, string _friendlyRewardCurrency)
+    public void FillMatchAttributes(int _proFees, int _proRewared,int _rockeyFees, int _rockeyRewared, string _proFeesCurrency, string _proRewardCurrency,  string _rockeyFeesCurrency, string _rockeyRewardCurrency, int _newbieFees, int _newbieReward, string _newbieFeesCurrency, string _newbieRewardCurrency, int _friendlyReward, string _friendlyRewardCurrency)
     {
         ProFees = _proFees;
         ProRewared = _proRewared;
@@ -111,7 +111,7 @@ public class MatchMakingManager : MonoBehaviour
         ProRewardCurrency = _proRewardCurrency;
         RockeyFeesCurrency = _rockeyFeesCurrency;
         RockeyRewardCurrency = _rockeyRewardCurrency;
-        NewbieFees = _newbiwFees;
+        NewbieFees = _newbieFees;
         NewbieReward = _newbieReward;
         NewbieFeesCurrency = _newbieFeesCurrency;
         NewbieRewardCurrency = _newbieRewardCurrency;
